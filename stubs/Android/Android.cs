@@ -77,7 +77,7 @@ namespace Android.App
         public void SetCanceledOnTouchOutside(bool cancel) { }
         public void Show() => Application.Messages.Enqueue(title + " " + message);
         public void Dismiss() { }
-        public class Builder(Context context) { public AlertDialog Create() => new AlertDialog(); }
+        public class Builder { public Builder(Context context) { } public AlertDialog Create() => new AlertDialog(); }
     }
 }
 
@@ -319,7 +319,7 @@ namespace Android.Webkit
     }
     public class WebViewClient
     {
-        public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
+        [Obsolete] public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
         public virtual void OnPageStarted(WebView view, string url, Bitmap favicon) { }
         public virtual void OnLoadResource(WebView view, string url) { }
         public virtual void OnPageFinished(WebView view, string url) { }
@@ -456,8 +456,9 @@ namespace Android.Gms.Ads
         public void Resume() { }
     }
     // Show() records the ad as shown, unloads it and closes it at once.
-    public class InterstitialAd(Context context)
+    public class InterstitialAd
     {
+        public InterstitialAd(Context context) { }
         public string AdUnitId { get; set; }
         public AdListener AdListener { get; set; }
         public bool IsLoaded { get; private set; }

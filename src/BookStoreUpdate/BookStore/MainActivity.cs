@@ -36,14 +36,8 @@ namespace BookStoreUpdate
         public bool OnNavigationItemSelected(IMenuItem item)
         {
             int id = item.ItemId;
-            if (id < lstCategory.Count)
-            {
-                ShowCategory(lstCategory[id]);
-            }
-            else
-            {
-                ShowCategory(new Category { SubCategory = id == lstCategory.Count ? Common.GetFovourites() : Common.GetRecentReading() });
-            }
+            ShowCategory(id < lstCategory.Count ? lstCategory[id]
+                : new Category { SubCategory = id == lstCategory.Count ? Common.GetFovourites() : Common.GetRecentReading() });
             FindViewById<DrawerLayout>(Resource.Id.drawer_layout).CloseDrawer(Android.Support.V4.View.GravityCompat.Start);
             return true;
         }
