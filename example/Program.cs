@@ -1,5 +1,4 @@
 // The device: starts BookStore's launcher activity, then after each line typed prints the screen as text.
-// Commands: tap ID, item ID N (row N of a list), nav N (entry N of the drawer), menu ID (options menu), back; ID is a name in Resource.Id.
 using Android.App;
 using Android.Content;
 using Android.Gms.Ads;

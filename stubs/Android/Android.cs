@@ -153,7 +153,11 @@ namespace Android.Content.PM { public enum ScreenOrientation { Portrait = 1 } }
 
 namespace Android.OS
 {
-    public class Bundle { }
+    public class Bundle : Dictionary<string, string>
+    {
+        public void PutString(string key, string value) => this[key] = value;
+        public string GetString(string key) => this.GetValueOrDefault(key);
+    }
     public class PersistableBundle { }
     public static class StrictMode
     {
@@ -303,11 +307,10 @@ namespace Android.Webkit
         public WebSettings Settings { get; } = new WebSettings();
         public int Progress { get; private set; }
         public string Html { get; private set; }
-        public string Url { get; private set; }
         public Color BackgroundColor { get; private set; }
         public void SetBackgroundColor(Color color) => BackgroundColor = color;
         public void SetWebViewClient(WebViewClient client) => this.client = client;
-        public void LoadUrl(string url) => Url = url;
+        public void LoadUrl(string url) { }
         public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
         {
             Progress = 0;
@@ -335,6 +338,7 @@ namespace Android.Support.V4.App
         public Activity Activity { get; private set; }
         public Context Context => Activity;
         public View View { get; private set; }
+        public Bundle Arguments { get; set; }
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
         public virtual void OnActivityCreated(Bundle savedInstanceState) { }
@@ -347,7 +351,6 @@ namespace Android.Support.V4.App
         }
     }
 
-    // Shown on top of the activity until dismissed.
     public class DialogFragment : Fragment
     {
         public Dialog Dialog { get; } = new Dialog();

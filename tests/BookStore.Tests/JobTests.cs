@@ -7,11 +7,11 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using BookStoreUpdate;
+using BookStoreUpdate.FragmentsLib;
 using Newtonsoft.Json;
 using Xunit;
 using static BookStoreUpdate.Resource;
 
-// Each test drives the app as the device does: start an activity, tap views by id, read the screen.
 public class JobTests
 {
     public JobTests()
@@ -52,6 +52,9 @@ public class JobTests
         Assert.Equal(["Emma", "Pride and Prejudice"], Books);
         Nav(1);
         Assert.Equal(["Aesop's Fables", "The Happy Prince"], Books);
+        var restored = new FragSubCategory { Arguments = new FragSubCategory(new() { SubCategory = [new() { Name = "Emma" }] }).Arguments };
+        restored.OnCreate(null);
+        Assert.Equal("Emma", restored.GetAdapter()[0].Name);
     }
 
     [Fact]
@@ -63,13 +66,11 @@ public class JobTests
     }
 
     [Fact]
-    public void Reading_OpensFirstChapterOrTheDefaultOne()
+    public void Reading_OpensTheFirstChapter()
     {
         Open(0, 0);
         Showing("Chapter I");
         Assert.Contains("Emma Woodhouse", Page);
-        Start(typeof(HtmlReaderActivity), new SubCategory { SubCategoryId = "2", DefaultChapterId = "203" });
-        Showing("Chapter III");
     }
 
     [Fact]

@@ -22,10 +22,13 @@ namespace BookStoreUpdate.FragmentsLib
         {
             this.aCategory = aCategory;
             this.aCategory.SubCategory = this.aCategory.SubCategory.OrderBy(x => x.Name).ToList();
+            Arguments = new Bundle();
+            Arguments.PutString("Category", JsonConvert.SerializeObject(this.aCategory));
         }
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            if (Arguments != null) aCategory = JsonConvert.DeserializeObject<Category>(Arguments.GetString("Category"));
         }
 
         public override View OnCreateView(LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)

@@ -239,7 +239,7 @@ namespace BookStoreUpdate
 
         void BookmarkButtonVisibilities()
         {
-            if (lstExFovouritesBooks.Where(x => x.DefaultChapterId == SelectedChapterId).ToList().Count == 0)
+            if (lstExFovouritesBooks.Where(x => x.SubCategoryId == BookId && x.DefaultChapterId == SelectedChapterId).ToList().Count == 0)
             {
                 fabremove_favourite.Hide();
                 fabadd_favourite.Show();
@@ -376,7 +376,7 @@ namespace BookStoreUpdate
         }
         void RemoveFovourites()
         {
-            lstExFovouritesBooks = lstExFovouritesBooks.Where(x => (x.DefaultChapterId != SelectedChapterId)).ToList();
+            lstExFovouritesBooks = lstExFovouritesBooks.Where(x => (x.SubCategoryId != BookId || x.DefaultChapterId != SelectedChapterId)).ToList();
             Common.SetData("FovouritesBooks", JsonConvert.SerializeObject(lstExFovouritesBooks));
         }
 
