@@ -59,8 +59,7 @@ namespace BookStoreUpdate.FragmentsLib
 
         public ListViewSubCategoryAdapter GetAdapter()
         {
-            var adapter = new ListViewSubCategoryAdapter(Context, aCategory.SubCategory);
-            return adapter;
+            return new ListViewSubCategoryAdapter(Context, aCategory.SubCategory);
         }
 
     }

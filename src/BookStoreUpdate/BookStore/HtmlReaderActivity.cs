@@ -57,7 +57,7 @@ namespace BookStoreUpdate
             drawer.AddDrawerListener(toggle);
             toggle.SyncState();
 
-            var subCategory = JsonConvert.DeserializeObject<SubCategory>((string)Intent.GetStringExtra(aSubCategoryCons));
+            var subCategory = JsonConvert.DeserializeObject<SubCategory>(Intent.GetStringExtra(aSubCategoryCons));
             SubName = subCategory.Name;
             this.Title = subCategory.Name;
             BookId = subCategory.SubCategoryId;
@@ -69,7 +69,7 @@ namespace BookStoreUpdate
 
             foreach (Chapters x in aBooks.lstChapters.OrderBy(x => x.ChapterId).ToList())
             {
-                navigationView.Menu.Add(0, Convert.ToInt32(x.ChapterId), Convert.ToInt32(x.ChapterId), (x.ChapterTitle).ToString()).SetIcon(Resource.Drawable.ic_menu_book);
+                navigationView.Menu.Add(0, Convert.ToInt32(x.ChapterId), Convert.ToInt32(x.ChapterId), x.ChapterTitle).SetIcon(Resource.Drawable.ic_menu_book);
             }
 
             navigationView.SetNavigationItemSelectedListener(this);
@@ -292,8 +292,7 @@ namespace BookStoreUpdate
             StreamReader reader = new StreamReader(this.Assets.Open("dbbook_" + aBookId + ".json"));
             var json = reader.ReadToEnd();
 
-            var aBooks = JsonConvert.DeserializeObject<List<Books>>(json).Where(x => x.SubCategoryId == aBookId).FirstOrDefault();
-            return aBooks;
+            return JsonConvert.DeserializeObject<List<Books>>(json).Where(x => x.SubCategoryId == aBookId).FirstOrDefault();
         }
 
         string GetHtmlBook(string ChapterId)
@@ -419,18 +418,16 @@ namespace BookStoreUpdate
 
         private void SignUpDialog_mdialog_Admob_Native(object sender, DialogEventArgs e)
         {
-            var btnResult = e.btnResult;
-            Common.SetData("Settings", JsonConvert.SerializeObject(btnResult));
+            Common.SetData("Settings", JsonConvert.SerializeObject(e.btnResult));
             LoadWebViewWithBook(GetHtmlBook(SelectedChapterId));
         }
 
 
         public bool OnNavigationItemSelected(IMenuItem item)
         {
-            int id = item.ItemId;
-            SelectedChapterId = id.ToString();
+            SelectedChapterId = item.ItemId.ToString();
 
-            LoadWebViewWithBook(GetHtmlBook((aBooks.lstChapters.Where(x => x.ChapterId == (SelectedChapterId)).FirstOrDefault().ChapterId)));
+            LoadWebViewWithBook(GetHtmlBook(SelectedChapterId));
 
             var drawer = FindViewById<Android.Support.V4.Widget.DrawerLayout>(Resource.Id.drawer_layout);
             drawer.CloseDrawer(Android.Support.V4.View.GravityCompat.Start);
