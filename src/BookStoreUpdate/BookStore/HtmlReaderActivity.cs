@@ -394,9 +394,9 @@ namespace BookStoreUpdate
                 case Resource.Id.action_stop_reading:
                     {
                         var transaction = SupportFragmentManager.BeginTransaction();
-                        dialog_Admob_Native signUpDialog = new dialog_Admob_Native("Sure to Stop Reading...?");
-                        signUpDialog.Show(transaction, "dialog fragment");
-                        signUpDialog.mdialog_Admob_Native += SignUpDialog_mdialog_Admob_NativeAdd;
+                        dialog_Admob_Native stopReadingDialog = new dialog_Admob_Native("Sure to Stop Reading...?");
+                        stopReadingDialog.Show(transaction, "dialog fragment");
+                        stopReadingDialog.DialogClosed += StopReadingDialog_DialogClosed;
                         return true;
                     }
 
@@ -404,9 +404,9 @@ namespace BookStoreUpdate
                 case Resource.Id.action_settings:
                     {
                         var transaction = SupportFragmentManager.BeginTransaction();
-                        SettingsDialog signUpDialog = new SettingsDialog("Settings");
-                        signUpDialog.Show(transaction, "dialog fragment");
-                        signUpDialog.mdialog_Admob_Native += SignUpDialog_mdialog_Admob_Native;
+                        SettingsDialog settingsDialog = new SettingsDialog("Settings");
+                        settingsDialog.Show(transaction, "dialog fragment");
+                        settingsDialog.DialogClosed += SettingsDialog_DialogClosed;
                         return true;
                     }
 
@@ -416,7 +416,7 @@ namespace BookStoreUpdate
 
         }
 
-        private void SignUpDialog_mdialog_Admob_Native(object sender, DialogEventArgs e)
+        private void SettingsDialog_DialogClosed(object sender, DialogEventArgs e)
         {
             Common.SetData("Settings", JsonConvert.SerializeObject(e.btnResult));
             LoadWebViewWithBook(GetHtmlBook(SelectedChapterId));
@@ -445,15 +445,15 @@ namespace BookStoreUpdate
             else
             {
                 var transaction = SupportFragmentManager.BeginTransaction();
-                dialog_Admob_Native signUpDialog = new dialog_Admob_Native("Sure to Stop Reading...?");
-                signUpDialog.Show(transaction, "dialog fragment");
-                signUpDialog.mdialog_Admob_Native += SignUpDialog_mdialog_Admob_NativeAdd;
+                dialog_Admob_Native stopReadingDialog = new dialog_Admob_Native("Sure to Stop Reading...?");
+                stopReadingDialog.Show(transaction, "dialog fragment");
+                stopReadingDialog.DialogClosed += StopReadingDialog_DialogClosed;
             }
 
 
         }
 
-        private void SignUpDialog_mdialog_Admob_NativeAdd(object sender, DialogEventArgsAdd e)
+        private void StopReadingDialog_DialogClosed(object sender, DialogEventArgsAdd e)
         {
             if (e.btnResult == "No")
             {

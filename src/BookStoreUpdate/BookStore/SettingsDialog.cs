@@ -42,7 +42,7 @@ namespace BookStoreUpdate
     public class SettingsDialog : DialogFragment
     {
         string PopUpTitle;
-        public event EventHandler<DialogEventArgs> mdialog_Admob_Native;
+        public event EventHandler<DialogEventArgs> DialogClosed;
         SettingsResult aSettingsResult = new SettingsResult();
 
         TextView txtTitle;
@@ -147,12 +147,12 @@ namespace BookStoreUpdate
                     aSettingsResult.FontSize = "25px";
                 }
 
-                mdialog_Admob_Native(this, new DialogEventArgs(aSettingsResult));
+                DialogClosed(this, new DialogEventArgs(aSettingsResult));
                 Dismiss();
             };
             btnNo.Click += (c, e) =>
             {
-                mdialog_Admob_Native(this, new DialogEventArgs(aSettingsResult));
+                DialogClosed(this, new DialogEventArgs(aSettingsResult));
                 Dismiss();
             };
 

@@ -19,7 +19,7 @@ namespace BookStoreUpdate
     public class dialog_Admob_Native : DialogFragment
     {
         string PopUpTitle;
-        public event EventHandler<DialogEventArgsAdd> mdialog_Admob_Native;
+        public event EventHandler<DialogEventArgsAdd> DialogClosed;
 
         public dialog_Admob_Native(string PopUpTitle)
         {
@@ -32,12 +32,12 @@ namespace BookStoreUpdate
             view.FindViewById<TextView>(Resource.Id.txtTitle).Text = PopUpTitle;
             view.FindViewById<Button>(Resource.Id.btnYes).Click += (c, e) =>
             {
-                mdialog_Admob_Native(this, new DialogEventArgsAdd("Yes"));
+                DialogClosed(this, new DialogEventArgsAdd("Yes"));
                 Dismiss();
             };
             view.FindViewById<Button>(Resource.Id.btnNo).Click += (c, e) =>
             {
-                mdialog_Admob_Native(this, new DialogEventArgsAdd("No"));
+                DialogClosed(this, new DialogEventArgsAdd("No"));
                 Dismiss();
             };
             return view;
