@@ -17,7 +17,7 @@ public class JobTests
     public JobTests()
     {
         foreach (var key in new[] { "FovouritesBooks", "RecentReading", "Settings" }) Common.SetData(key, null);
-        Common.reWardedAddTime = DateTime.Now;
+        Common.lastAdShownTime = DateTime.Now;
         Application.Messages.Clear();
     }
 
@@ -163,14 +163,14 @@ public class JobTests
     [Fact]
     public void Ads_CountdownEndsInInterstitialAndANewOne()
     {
-        Common.reWardedAddTime = default;
+        Common.lastAdShownTime = default;
         Open(0, 0);
         Assert.True(Find<ViewGroup>(Id.adView1).Children.OfType<Android.Gms.Ads.AdView>().Single().IsLoaded);
         Application.Messages.Clear();
         Tap(Id.btnNextName);
         Assert.True(Shown("Relax a bit, Interestial loading 00:03"));
         Assert.True(SpinWait.SpinUntil(() => Shown("Interstitial loaded"), 6000));
-        Assert.True(DateTime.Now - Common.reWardedAddTime < TimeSpan.FromSeconds(5));
+        Assert.True(DateTime.Now - Common.lastAdShownTime < TimeSpan.FromSeconds(5));
         Tap(Id.btnNextName);
         Assert.Equal(["Relax a bit, Interestial loading 00:03", "Interstitial shown", "Interstitial loaded"], Application.Messages);
     }
@@ -178,9 +178,9 @@ public class JobTests
     [Fact]
     public void Ads_ApplicableOnlyAfterTheInterval()
     {
-        Common.reWardedAddTime = DateTime.Now.AddMinutes(1 - Common.AddIntervalMinutes);
+        Common.lastAdShownTime = DateTime.Now.AddMinutes(1 - Common.AddIntervalMinutes);
         Assert.False(Common.applicableforshowingadd());
-        Common.reWardedAddTime = DateTime.Now.AddMinutes(-Common.AddIntervalMinutes).AddSeconds(-1);
+        Common.lastAdShownTime = DateTime.Now.AddMinutes(-Common.AddIntervalMinutes).AddSeconds(-1);
         Assert.True(Common.applicableforshowingadd());
     }
 }

@@ -10,11 +10,11 @@ namespace BookStoreUpdate
     public static class Common
     {
         public const int AddIntervalMinutes = 5;
-        public static DateTime reWardedAddTime;
+        public static DateTime lastAdShownTime;
 
         public static bool applicableforshowingadd()
         {
-            return DateTime.Now - reWardedAddTime >= TimeSpan.FromMinutes(AddIntervalMinutes);
+            return DateTime.Now - lastAdShownTime >= TimeSpan.FromMinutes(AddIntervalMinutes);
         }
 
         public static bool isOnline()

@@ -229,7 +229,7 @@ namespace BookStoreUpdate
                         {
                             _timer.Stop();
                             dlgAlert.Dismiss();
-                            Common.reWardedAddTime = DateTime.Now;
+                            Common.lastAdShownTime = DateTime.Now;
                             FinalAd.Show();
                         }
                     });
