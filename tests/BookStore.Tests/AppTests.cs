@@ -12,9 +12,9 @@ using Newtonsoft.Json;
 using Xunit;
 using static BookStoreUpdate.Resource;
 
-public class JobTests
+public class AppTests
 {
-    public JobTests()
+    public AppTests()
     {
         foreach (var key in new[] { "FovouritesBooks", "RecentReading", "Settings" }) Common.SetData(key, null);
         Common.lastAdShownTime = DateTime.Now;
